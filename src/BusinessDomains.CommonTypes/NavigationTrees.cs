@@ -1,0 +1,7 @@
+namespace Reliable.BusinessDomains.NavigationTrees
+{
+    public interface INavigationTreeItemAuditLogger
+    {
+        void TreeItemsUpdated(int treeId);
+    }
+}
